@@ -13,10 +13,9 @@ public static class Host
 	//each button and the "target message" it sends when tapped
 	public static readonly Dictionary<GameObject, string> d_buttons = new Dictionary<GameObject, string>();
 
-	//a new scene and a game in that mode (story at a location)
+	//the scene and a game in that mode (story at a location)
 	public static void Start(string as_mode, int ai_location)
 	{
-		PlayerLoop.Reset();
 		d_buttons.Clear();
 		GameScene.Build();
 		GameMenu.Instance.NewGame(as_mode, ai_location);
@@ -50,7 +49,7 @@ public static class Host
 			}
 			foreach(KeyValuePair<GameObject, string> o_button in d_buttons)
 			{
-				if(o_button.Key.activeInHierarchy && o_button.Value == s_words[1] + " " + s_words[2])
+				if(Pressable(o_button.Key) && o_button.Value == s_words[1] + " " + s_words[2])
 				{
 					GameObject.Find(s_words[1]).SendMessage(s_words[2]);
 					PlayerLoop.Frame();
@@ -79,6 +78,11 @@ public static class Host
 			return true;
 		case "new/2":
 		case "new/3":
+			if(Playing())
+			{
+				Console.WriteLine("the main menu comes between games: wait for the level's end");
+				return true;
+			}
 			GameMenu.Instance.NewGame(s_words[1], s_words.Length > 2 ? Int(s_words[2]) : 0);
 			PlayerLoop.Frame();
 			return true;
@@ -94,6 +98,27 @@ public static class Host
 			return true;
 		}
 		return false;
+	}
+
+	//a shown button, not behind the tutorial's blocking button or a dialog
+	static bool Pressable(GameObject go_button)
+	{
+		Transform t_top = GameObject.Find("dummyBtn") != null ? GameObject.Find("tutorial").transform : null;
+		foreach(Transform t_dialog in GameMenu.Instance.transform)
+		{
+			if(t_top == null && t_dialog.gameObject.activeSelf)
+			{
+				t_top = t_dialog;
+			}
+		}
+		for(Transform t_parent = go_button.transform; t_top != null && t_parent != t_top; t_parent = t_parent.parent)
+		{
+			if(t_parent == null)
+			{
+				return false;
+			}
+		}
+		return go_button.activeInHierarchy;
 	}
 
 	static bool Shown(string as_name)
@@ -162,7 +187,7 @@ public static class Host
 		StringBuilder o_text = new StringBuilder();
 		o_text.Append("mode " + Global.s_gameMode + (Global.s_gameMode == "story" ? " location " + Global.i_currLocation + " level " + Global.i_currLevel : ""));
 		o_text.Append("   score " + Global.BigNumber(Global.f_currScore));
-		if(Board.PlayingPieces != null && Board.PlayingPieces[0, 0] != null)
+		if(Playing())
 		{
 			o_text.Append("   time " + Board.Instance.RemainingTime.ToString("0.0", CultureInfo.InvariantCulture) + (Board.GamePaused ? " (paused)" : ""));
 			o_text.Append("\n   ");
@@ -211,7 +236,7 @@ public static class Host
 		}
 		foreach(KeyValuePair<GameObject, string> o_button in d_buttons)
 		{
-			if(o_button.Key.activeInHierarchy)
+			if(Pressable(o_button.Key))
 			{
 				l_buttons.Add(o_button.Key.name + ": " + (o_button.Value.StartsWith("(") ? o_button.Value : "press " + o_button.Value));
 			}
@@ -233,6 +258,12 @@ public static class Host
 			o_text.Append("\nsounds: " + string.Join(", ", l_sounds));
 		}
 		return o_text.ToString();
+	}
+
+	//a level is on the board
+	static bool Playing()
+	{
+		return Board.PlayingPieces != null && Board.PlayingPieces[0, 0] != null;
 	}
 
 	//a cell: the piece's letter, its lock strength or * for an extra, < for the piece picked by a tap, ~ for a hint

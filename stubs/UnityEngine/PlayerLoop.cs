@@ -110,11 +110,10 @@ namespace UnityEngine
 		{
 			foreach(GameObject go_object in l_objects.ToArray())
 			{
-				foreach(Component o_comp in go_object.l_components)
+				if(go_object.transform.parent == null)
 				{
-					o_comp.Gone();
+					go_object.DestroyNow();
 				}
-				go_object.b_destroyed = true;
 			}
 			l_objects.Clear();
 			l_destroy.Clear();
