@@ -231,7 +231,8 @@ public static class Host
 		{
 			if(o_label.enabled && o_label.text != string.Empty)
 			{
-				o_text.Append("\n" + Path(o_label.transform) + ": " + o_label.text);
+				UICheckbox o_box = o_label.GetComponent<UICheckbox>();
+				o_text.Append("\n" + Path(o_label.transform) + ": " + o_label.text + (o_box == null ? "" : o_box.isChecked ? " [x]" : " [ ]"));
 			}
 		}
 		foreach(KeyValuePair<GameObject, string> o_button in d_buttons)

@@ -21,6 +21,15 @@ public class GameMenu : MonoBehaviour
 	void Awake()
 	{
 		o_instance = this;
+		
+		//on a fresh install every trophy is still to be won
+		for(int i = 1; i < 7; i++)
+		{
+			if(!PlayerPrefs.HasKey("trophy_"+i.ToString("00")))
+			{
+				PlayerPrefs.SetString("trophy_"+i.ToString("00"), "locked");
+			}
+		}
 	}
 	
 	//shows one dialog and hides the one shown

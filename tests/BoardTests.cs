@@ -97,7 +97,7 @@ public class BoardTests : GameTest
 		PaintBoard();
 		SwapLine(0, 0, PieceColour.Lion);
 		Do("wait 0.8");
-		Assert.NotNull(GameObject.Find("soul(Clone)"));
+		Assert.NotEqual(Vector2.zero, GameObject.Find("soul(Clone)").renderer.material.GetTextureOffset("_MainTex"));
 
 		Do("wait 2");
 		ExtraState o_lion = Global.o_extraLoader.l_states[Global.l_extras.IndexOf(1)];
