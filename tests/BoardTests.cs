@@ -23,7 +23,7 @@ public class BoardTests : GameTest
 	[Fact]
 	public void SwipeMovesThePieceAsTwoTapsDo()
 	{
-		Start("arcade");
+		Start("voodoo");
 		Play();
 		PaintBoard();
 		Paint(0, 0, PieceColour.Lion);
@@ -32,6 +32,7 @@ public class BoardTests : GameTest
 		Do("swipe 2 1 up", "wait 2");
 
 		Assert.True(Global.f_currScore >= 300);
+		Assert.True(Global.i_voodooPieces >= 3);
 	}
 
 	[Fact]

@@ -128,7 +128,11 @@ public class FlowTests : GameTest
 		Do("wait 3", "press gameMenu BtnResultsContinue", "wait 1");
 
 		Assert.Equal("MAP TO COMORE", Text("location"));
-		Assert.NotEqual("01234567.", Puzzle());
+		string s_shuffled = Puzzle();
+		Assert.NotEqual("01234567.", s_shuffled);
+		int i_empty = s_shuffled.IndexOf('.');
+		Do(i_empty > 2 ? "swipe " + i_empty % 3 + " " + (i_empty / 3 - 1) + " down 0.3 0.5" : "swipe " + i_empty % 3 + " 1 up 0.3 0.5", "wait 0.5");
+		Assert.Equal(s_shuffled, Puzzle());
 		SolvePuzzle();
 		Do("wait 3");
 		Assert.Equal("unlocked", PlayerPrefs.GetString("trophy_06"));

@@ -315,9 +315,7 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return d_prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { d_prefs.Remove(key); }
 		public static void DeleteAll() { d_prefs.Clear(); }
-		public static void Save() { }
 
 		static T Get<T>(string as_key, T ao_default)
 		{

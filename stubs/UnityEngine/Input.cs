@@ -52,7 +52,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		float Unit
@@ -76,7 +75,6 @@ namespace UnityEngine
 		internal override void CopyFrom(Component ao_source, Dictionary<object, object> ad_map)
 		{
 			base.CopyFrom(ao_source, ad_map);
-			orthographic = ((Camera)ao_source).orthographic;
 			orthographicSize = ((Camera)ao_source).orthographicSize;
 		}
 	}

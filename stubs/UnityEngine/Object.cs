@@ -129,10 +129,6 @@ namespace UnityEngine
 		internal bool b_activeSelf = true;
 		readonly Transform t_transform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string as_name)
 		{
 			name = as_name;
@@ -456,11 +452,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public int childCount
-		{
-			get { return l_children.Count; }
-		}
-
 		public Transform GetChild(int ai_index)
 		{
 			return l_children[ai_index];
@@ -579,11 +570,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			l_invokes.Add(new Invocation { s_method = methodName, d_next = Time.d_time + time, f_rate = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			l_invokes.Clear();
 		}
 
 		public void CancelInvoke(string methodName)

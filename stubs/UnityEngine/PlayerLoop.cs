@@ -133,7 +133,6 @@ namespace UnityEngine
 		internal static int i_frameCount;
 
 		public static float deltaTime { get { return PlayerLoop.f_frameTime; } }
-		public static float time { get { return (float)d_time; } }
 		public static int frameCount { get { return i_frameCount; } }
 	}
 
@@ -151,11 +150,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("warning: " + message);
 		}
 
 		public static void LogError(object message)
