@@ -124,6 +124,7 @@ public class BoardTests : GameTest
 			o_extra = o_piece.pieceScript.extraColor == (int)PieceColour.LionExtra ? o_piece : o_extra;
 		}
 		Assert.True(o_extra.pieceScript.ExtraPiece);
+		Assert.Equal("extra_born", o_extra.pieceScript.audio.clip.name);
 		Assert.Equal("onBoard", Global.o_extraLoader.Load(PieceColour.Lion, 0));
 
 		GridPoint o_at = GridPositions.GetGridPosition(o_extra.pieceScript.transform.position);
