@@ -358,6 +358,9 @@ public class Board : MonoBehaviour
 		
 		i_chain++;
 		
+		//the spearman's pieces go now, later rounds clear as lines
+		SpearmanUsed = false;
+		
 		RemoveSelected();
 		FillBoard();
 	}

@@ -181,6 +181,12 @@ public class BoardTests : GameTest
 		Assert.Equal("loading", Global.o_extraLoader.l_states[Global.l_extras.IndexOf(4)].s_state);
 		Assert.Equal("none", Global.s_extraState);
 		Assert.Contains("spearman", Global.s_extrasUsed);
+
+		PaintBoard();
+		PieceScript o_next = At(0, 0).pieceScript;
+		SwapLine(0, 0, PieceColour.Lion);
+		Do("wait 2");
+		Assert.False(o_next);
 	}
 
 	[Fact]
