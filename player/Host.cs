@@ -87,6 +87,8 @@ public static class Host
 			PlayerLoop.Frame();
 			return true;
 		case "show/2":
+			//the main menu's trophy room is its normal view
+			Global.s_trophyRoomState = "normal";
 			GameMenu.Instance.ChangeGUI(s_words[1]);
 			PlayerLoop.Frame();
 			return true;

@@ -168,15 +168,19 @@ public class FlowTests : GameTest
 			PlayerPrefs.SetString("trophy_0" + i, i == 2 ? "unlocked" : "locked");
 		}
 		Global.b_devTools = true;
-		Start("arcade");
-		Do("show trophyRoom", "wait 3");
+		PlayerPrefs.SetInt("SavedLocation_1_Level", 8);
+		Start("story", 1);
+		Play();
+		Do("wait 92", "wait 3", "press gameMenu BtnResultsContinue", "wait 1");
+		SolvePuzzle();
+		Do("wait 3", "show trophyRoom", "wait 3");
 
-		Assert.Equal("COLLECTED: 1/6", Text("collected"));
+		Assert.Equal("COLLECTED: 2/6", Text("collected"));
 		Assert.NotNull(GameObject.Find("trophy2"));
-		Assert.Null(GameObject.Find("trophy1"));
+		Assert.Null(GameObject.Find("trophy3"));
 		Assert.Null(GameObject.Find("message"));
 		Do("click Unhide all");
-		Assert.NotNull(GameObject.Find("trophy1"));
+		Assert.NotNull(GameObject.Find("trophy3"));
 	}
 
 	[Fact]
