@@ -72,11 +72,14 @@ public static class GameScene
 			go_mapPieces[i].AddComponent<MapPiece>();
 		}
 
-		//managers
-		GameObject go_music = Make("music", null);
-		go_music.AddComponent<AudioSource>();
-		go_music.AddComponent<MusicPlayer>().ac_music = new AudioClip("music", 120);
-		go_music.AddComponent<DontDestroy>();
+		//managers; the music comes with the first scene and stays
+		if(MusicPlayer.Instance == null)
+		{
+			GameObject go_music = Make("music", null);
+			go_music.AddComponent<AudioSource>();
+			go_music.AddComponent<MusicPlayer>().ac_music = new AudioClip("music", 120);
+			go_music.AddComponent<DontDestroy>();
+		}
 
 		Make("highScores", null).AddComponent<HighScores>();
 		Make("achievements", null).AddComponent<Achievements>();

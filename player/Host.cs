@@ -13,7 +13,7 @@ public static class Host
 	//each button and the "target message" it sends when tapped
 	public static readonly Dictionary<GameObject, string> d_buttons = new Dictionary<GameObject, string>();
 
-	//the scene and a game in that mode (story at a location)
+	//the scene loaded anew and a game in that mode (story at a location), as the main menu starts it
 	public static void Start(string as_mode, int ai_location)
 	{
 		d_buttons.Clear();
@@ -83,11 +83,12 @@ public static class Host
 				Console.WriteLine("the main menu comes between games: wait for the level's end");
 				return true;
 			}
-			GameMenu.Instance.NewGame(s_words[1], s_words.Length > 2 ? Int(s_words[2]) : 0);
-			PlayerLoop.Frame();
+			Start(s_words[1], s_words.Length > 2 ? Int(s_words[2]) : 0);
 			return true;
 		case "show/2":
-			//the main menu's trophy room is its normal view
+			//the main menu loads the scene for its trophy room, in its normal view
+			d_buttons.Clear();
+			GameScene.Build();
 			Global.s_trophyRoomState = "normal";
 			GameMenu.Instance.ChangeGUI(s_words[1]);
 			PlayerLoop.Frame();

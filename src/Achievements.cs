@@ -44,12 +44,7 @@ public class Achievements : MonoBehaviour
 	
 	float GetProgress(int ai_ID)
 	{
-		if(!d_progress.ContainsKey(ai_ID))
-		{
-			d_progress[ai_ID] = PlayerPrefs.GetFloat("Achievement_" + ai_ID.ToString("00"));
-		}
-		
-		return d_progress[ai_ID];
+		return d_progress.ContainsKey(ai_ID) ? d_progress[ai_ID] : PlayerPrefs.GetFloat("Achievement_" + ai_ID.ToString("00"));
 	}
 	
 	//progress as "45%"
@@ -93,5 +88,7 @@ public class Achievements : MonoBehaviour
 		{
 			PlayerPrefs.SetFloat("Achievement_" + o_progress.Key.ToString("00"), o_progress.Value);
 		}
+		
+		d_progress.Clear();
 	}
 }

@@ -70,13 +70,16 @@ public class FlowTests : GameTest
 	[Fact]
 	public void ResultsCountTheScoreSaveTheHighScoreAndTheStoryLevel()
 	{
-		Start("story", 1);
+		Start("voodoo");
+		Play();
+		Do("wait 92", "wait 3", "new story 1");
 		Play();
 		PaintBoard();
 		SwapLine(0, 0, PieceColour.Lion);
 		Do("wait 91.5");
 
 		Assert.True(Global.f_sumLocationScore >= 300);
+		Assert.Equal("AFRICA LEVEL 1/8", Text("level"));
 		Assert.Equal(Global.BigNumber(Global.f_sumLocationScore), Text("currScore"));
 		Assert.Equal(Global.BigNumber(Global.f_sumLocationScore), Text("highScore"));
 		Assert.Equal(Global.f_sumLocationScore, PlayerPrefs.GetFloat("StoryHS_1"));

@@ -36,11 +36,20 @@ public class MenuTests : GameTest
 	public void ResetButtonForgetsEverythingSaved()
 	{
 		PlayerPrefs.SetFloat("ArcadeHS", 1000);
+		PlayerPrefs.SetFloat("Achievement_01", 2000);
+		PlayerPrefs.SetString("trophy_01", "unlocked");
 		Start("arcade");
-		Do("click Reset");
+		Do("panel 3", "click Reset", "panel 2", "panel 3");
 
 		Assert.False(PlayerPrefs.HasKey("ArcadeHS"));
 		Assert.False(PlayerPrefs.HasKey("firstTimeTutorial"));
+		Assert.Equal("0%", GameObject.Find("achievement01").transform.GetChild(2).GetComponent<UILabel>().text);
+		Do("show trophyRoom", "wait 3");
+		Assert.Equal("COLLECTED: 0/6", Text("collected"));
+		Do("new arcade");
+		Play();
+		Do("wait 1");
+		Assert.Equal("ARCADE MODE", Text("title2"));
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll), not the engine: its object model - Object, GameObject,
 // Component, Transform, Behaviour and MonoBehaviour - with the lifecycle, messages, coroutines and
-// invokes that the game's scripts rely on. Nothing is drawn.
+// invokes that the game's scripts rely on. DontDestroyOnLoad marks an object to stay when a scene
+// loads. Nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,9 +55,10 @@ namespace UnityEngine
 			}
 		}
 
-		//there is only one scene, nothing is unloaded
+		//the object stays when a scene loads
 		public static void DontDestroyOnLoad(Object ao_object)
 		{
+			(ao_object is Component ? ((Component)ao_object).gameObject : (GameObject)ao_object).b_kept = true;
 		}
 
 		//the components of type T on active objects
@@ -127,6 +129,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> l_components = new List<Component>();
 		internal bool b_activeSelf = true;
+		internal bool b_kept;
 		readonly Transform t_transform;
 
 		public GameObject(string as_name)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's player loop, not the engine: loads a scene built in code and runs its frames
+// Stand-in for Unity's player loop, not the engine: loads a scene built in code, in place of every
+// object that DontDestroyOnLoad did not mark, and runs its frames
 // at a fixed frame time - Start, FixedUpdate, Update, coroutines and invokes, OnGUI, then the
 // objects destroyed in the frame. Time, Screen and Debug as the scripts read them.
 using System;
@@ -17,6 +18,13 @@ namespace UnityEngine
 		//objects made in ao_build wake together at its end, as a scene loads
 		public static void Load(Action ao_build)
 		{
+			foreach(GameObject go_object in l_objects.ToArray())
+			{
+				if(go_object.transform.parent == null && !go_object.b_kept)
+				{
+					go_object.DestroyNow();
+				}
+			}
 			b_loading = true;
 			try
 			{
