@@ -97,6 +97,7 @@ public class ChainMessage : MonoBehaviour {
 		o_label.color = c_color;
 		
 		//start scaling it bigger and fade out over time (and stop when its completely gone)
+		CancelInvoke("Actor");
 		InvokeRepeating("Actor",0.03f,0.03f);
 	}
 	

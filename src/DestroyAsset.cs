@@ -10,8 +10,14 @@ public class DestroyAsset : MonoBehaviour {
 	//called as the object is loaded
 	void Awake ()
 	{
-		//destroy it (to clean up textures and meshes) when used on an android - by setting bool in Unity editor
+		//destroy it (to clean up textures and meshes) on a platform whose bool is set in Unity editor
+#if UNITY_ANDROID
 		if(destroyOnAndroid)
+#elif UNITY_IPHONE
+		if(destroyOnIOS)
+#else
+		if(destroyOnStandalone)
+#endif
 		{
 			Destroy(this.gameObject);
 		}

@@ -440,7 +440,7 @@ public class Results : MonoBehaviour
 			if(b_wasHighscore)
 			{
 				// The high score label never drops below the stored value from before this game.
-				o_highScore.text = Mathf.Max(f_highScore-f_counter, f_prevHighScore).ToString();
+				o_highScore.text = Global.BigNumber(Mathf.Max(f_highScore-f_counter, f_prevHighScore));
 			}
 			
 			if(f_timer >= 0.33f)

@@ -76,12 +76,13 @@ public class TimeRunningLow : MonoBehaviour
 					
 					// Music is ducked by the same share: at full warning volume the music is
 					// silent.
-					MusicPlayer.Instance.MusicVolume = (1-(audio.volume/Global.f_soundVolume))*Global.f_musicVolume;
+					MusicPlayer.Instance.MusicVolume = (1-(0.5f+(10-Board.Instance.RemainingTime)/20.0f))*Global.f_musicVolume;
 					
 					// Time added back above 10 seconds stops the warning and re-arms it.
 					if(Board.Instance.PrevRemainingTime < 10.0f && Board.Instance.RemainingTime >= 10.0f)
 					{
 						audio.Stop();
+						MusicPlayer.Instance.MusicVolume = Global.f_musicVolume;
 						s_state = "listening";
 					}
 					break;

@@ -137,9 +137,13 @@ public class Tutorial : MonoBehaviour
 			{
 				l_tutorials.Add(ao_type);
 				
-				// Only the first queued page starts the fade; pages added while fading or
-				// displaying just wait in the list.
-				if(s_state == "idle")
+				// Only the first queued page starts the fade; pages added while fading in or
+				// displaying just wait in the list, and one added while fading out fades back in.
+				if(s_state == "fadeOut")
+				{
+					s_state = "fadeIn";
+				}
+				else if(s_state == "idle")
 				{
 					Board.GamePaused = true;
 					Global.b_tutorialDisplayed = true;

@@ -177,6 +177,8 @@ public class UIPanelManager : MonoBehaviour
 				l_panels[i].go_root.SetActive(false);
 			}
 		}
+		
+		i_activeID = -1;
 	}
 	
 	public void DismissAll()

@@ -33,12 +33,13 @@ public class FlowTests : GameTest
 	public void ClockWarnsFromTenSecondsAndEndsTheLevel()
 	{
 		Start("arcade");
+		Do("slider sound 0");
 		Play();
 		Do("wait 80.5");
 
 		AudioSource o_warning = GameObject.Find("timeRunningLow").audio;
 		Assert.True(o_warning.isPlaying);
-		Assert.True(MusicPlayer.Instance.MusicVolume < 1);
+		Assert.InRange(MusicPlayer.Instance.MusicVolume, 0.4f, 0.5f);
 
 		Do("wait 10", "wait 3");
 		Assert.False(o_warning.isPlaying);
@@ -207,7 +208,12 @@ public class FlowTests : GameTest
 	{
 		Start("arcade", 0, true);
 		Play();
-		Do("wait 3", "check dontShow", "press tutorial BtnContinue", "wait 1");
+		Do("wait 3", "check dontShow", "press tutorial BtnContinue");
+		//a page asked for while the last one fades out, as a new extra's is
+		Tutorial.Instance.StartCoroutine("AddExtraTutorial", 4);
+		Do("wait 1");
+		Assert.Equal("THE SPEARMAN EXTRA", Text("title2"));
+		Do("wait 2", "press tutorial BtnContinue", "wait 1");
 		Assert.False(Board.GamePaused);
 		Do("wait 8");
 		Assert.Equal("HINT", Text("title2"));

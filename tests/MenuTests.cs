@@ -19,6 +19,9 @@ public class MenuTests : GameTest
 		Do("panel 2");
 		Assert.Null(GameObject.Find("01store"));
 		Assert.Equal("250k", Text("arcade"));
+		GameObject.Find("menu").GetComponent<UIPanelManager>().DismissImmediate();
+		Do("panel 2");
+		Assert.Equal("250k", Text("arcade"));
 
 		Do("panel 3");
 		Assert.Equal("VOODOO MASTER", GameObject.Find("achievement02").transform.GetChild(0).GetComponent<UILabel>().text);
@@ -56,7 +59,7 @@ public class MenuTests : GameTest
 	public void EffectsFadeFlashAndCleanUp()
 	{
 		Start("arcade");
-		Assert.Null(GameObject.Find("hdBackground"));
+		Assert.NotNull(GameObject.Find("hdBackground"));
 		Do("wait 0.8");
 
 		Assert.True(GameObject.Find("splash").renderer.material.GetColor("_Color").a > 0.9f);
