@@ -236,12 +236,12 @@ public class Puzzle : MonoBehaviour
 				{
 					ItemHolder anItem = l_items[i_movingID];
 					
-					Vector2 v_moved = Time.deltaTime*f_speed*anItem.v_dir;
-					anItem.v_moved += v_moved;
+					Vector2 v_step = Time.deltaTime*f_speed*anItem.v_dir;
+					anItem.v_moved += v_step;
 					
 					Vector3 pos = anItem.t_itemTransform.position;
-					pos.x += v_moved.x;
-					pos.y += v_moved.y;
+					pos.x += v_step.x;
+					pos.y += v_step.y;
 					
 					anItem.t_itemTransform.position = pos;
 					
@@ -292,7 +292,7 @@ public class Puzzle : MonoBehaviour
 	void DoTheRandom()
 	{
 		// Splits the flat index into row and column; index 5 on a 4-wide board is row 1, col 1.
-		int emptyRow = Mathf.FloorToInt(i_emptyID/Global.i_boardSize);
+		int emptyRow = i_emptyID/Global.i_boardSize;
 		int emptyCol = i_emptyID-emptyRow*Global.i_boardSize;
 		
 		string[]  dirs;
@@ -374,7 +374,7 @@ public class Puzzle : MonoBehaviour
 	
 	void SwapItems(int ai_idx1, int ai_idx2, bool check)
 	{
-		// The emptied slot gets a clone rather than the shared holder.
+		// The tile's new slot gets a clone rather than the shared holder.
 		ItemHolder aTmp = l_items[ai_idx1].Clone();
 		
 		l_items[ai_idx1] = l_items[ai_idx2];
@@ -446,7 +446,7 @@ public class Puzzle : MonoBehaviour
 		if(s_moveState != "hit")
 			return;
 		
-		int  i, emptyCol, row;
+		int  i, col, row;
 		
 		int i_idx = -1;
 		
@@ -466,17 +466,17 @@ public class Puzzle : MonoBehaviour
 		if(anItem != null)
 		{		
 			// Row of the tapped item; its column is then compared with the board edges.
-			row = System.Convert.ToInt16(Mathf.Floor(System.Convert.ToSingle(i_idx)/System.Convert.ToSingle(Global.i_boardSize)));
-			emptyCol = i_idx-row*Global.i_boardSize;
+			row = i_idx/Global.i_boardSize;
+			col = i_idx-row*Global.i_boardSize;
 			
 			// Column checks stop the empty cell on the next row from counting as a side neighbour.
-			if(i_emptyID == i_idx-1  && (emptyCol) != 0) //left
+			if(i_emptyID == i_idx-1  && (col) != 0) //left
 			{
 				anItem.v_dir = new Vector2(-1.0f,0.0f);
 				b_found = true;
 				s_direction = "left";
 			}
-			else if(i_emptyID == i_idx+1 && (emptyCol) != Global.i_boardSize-1) //right
+			else if(i_emptyID == i_idx+1 && (col) != Global.i_boardSize-1) //right
 			{
 				anItem.v_dir = new Vector2(1.0f,0.0f);
 				b_found = true;
@@ -527,7 +527,7 @@ public class Puzzle : MonoBehaviour
 			{
 				// Screen pixels are scaled to world units so that a swipe the width of the screen
 				// moves f_screenWidth units.
-				f_diff =  (av_input.x-v_mousePosDown.x)*(f_screenWidth/System.Convert.ToSingle(Screen.width));
+				f_diff =  (av_input.x-v_mousePosDown.x)*(f_screenWidth/Screen.width);
 				
 				// The drag is clamped between zero and one cell in the allowed direction only.
 				if(s_direction == "left")
@@ -555,7 +555,7 @@ public class Puzzle : MonoBehaviour
 			else 
 			{
 				// Vertical drags also scale by screen width, not height.
-				f_diff =  (av_input.y-v_mousePosDown.y)*(f_screenWidth/System.Convert.ToSingle(Screen.width));
+				f_diff =  (av_input.y-v_mousePosDown.y)*(f_screenWidth/Screen.width);
 				
 				if(s_direction == "down")
 				{
