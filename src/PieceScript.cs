@@ -3,8 +3,8 @@ using System.Collections;
 
 public class PieceScript : MonoBehaviour
 {
-    private GridPoint _Gp;
-    private GridPoint _Gp1;
+    private GridPoint gp_moved;
+    private GridPoint gp_clicked;
 
     internal TileType	currentStrenght = TileType.TodoNormal;
 
@@ -280,11 +280,11 @@ public class PieceScript : MonoBehaviour
 	/// </summary>
 	void SetAnim()
 	{
-		foreach (Transform _child in transform) 
+		foreach (Transform t_child in transform) 
 		{
-			if(_child.gameObject.name.StartsWith("tile") || _child.gameObject.name=="map01" || _child.gameObject.name=="extra" || _child.gameObject.name=="trophy01" || _child.gameObject.name=="voodoo")
+			if(t_child.gameObject.name.StartsWith("tile") || t_child.gameObject.name=="map01" || t_child.gameObject.name=="extra" || t_child.gameObject.name=="trophy01" || t_child.gameObject.name=="voodoo")
 			{
-				go_anim = _child.gameObject;
+				go_anim = t_child.gameObject;
 				o_anim = go_anim.animation;
 				
 				// Children without a tile_hint clip are skipped.
@@ -380,22 +380,22 @@ public class PieceScript : MonoBehaviour
         Vector2 v_gpos = new Vector2(-1,-1);
         
         // grab grid position of piece
-        _Gp = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
+        gp_moved = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
         
         // if piece moves to left
         if(as_direction=="left")
         {
             // if there is a match
-            if(Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y, _Gp.x - 1, _Gp.y, true) || Board.Instance.CheckTileMatchX(_Gp.x - 1, _Gp.y, _Gp.x, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y, _Gp.x - 1, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x - 1, _Gp.y, _Gp.x, _Gp.y, true))
+            if(Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y, gp_moved.x - 1, gp_moved.y, true) || Board.Instance.CheckTileMatchX(gp_moved.x - 1, gp_moved.y, gp_moved.x, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y, gp_moved.x - 1, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x - 1, gp_moved.y, gp_moved.x, gp_moved.y, true))
             {
                 // make the active piece to move to left
-                MoveTo(_Gp.x - 1, _Gp.y);
+                MoveTo(gp_moved.x - 1, gp_moved.y);
                 
-                // arrange board go_anim grid for active go_anim
-                Board.PlayingPieces[_Gp.x - 1, _Gp.y].pieceScript.MoveTo(_Gp.x,_Gp.y);
-                PlayingPiece new_playing_piece = Board.PlayingPieces[_Gp.x, _Gp.y];
-                Board.PlayingPieces[_Gp.x, _Gp.y] = Board.PlayingPieces[_Gp.x - 1, _Gp.y];
-                Board.PlayingPieces[_Gp.x - 1, _Gp.y] = new_playing_piece;
+                // arrange board piece grid for active piece
+                Board.PlayingPieces[gp_moved.x - 1, gp_moved.y].pieceScript.MoveTo(gp_moved.x,gp_moved.y);
+                PlayingPiece o_swap = Board.PlayingPieces[gp_moved.x, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y] = Board.PlayingPieces[gp_moved.x - 1, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x - 1, gp_moved.y] = o_swap;
                 
                 // reset active piece grid reference
                 Board.ActivePiece.x = -1;
@@ -409,24 +409,24 @@ public class PieceScript : MonoBehaviour
             // if no match
             else
             {
-                // determine go_anim grid reference that player moved
-                v_gpos = _Gp + new Vector2(-1,0);
+                // determine piece grid reference that player moved
+                v_gpos = gp_moved + new Vector2(-1,0);
             }
         }
         // if piece moves to right
         else if(as_direction=="right")
         {
             // if there is a match
-            if(Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y, _Gp.x + 1, _Gp.y, true) || Board.Instance.CheckTileMatchX(_Gp.x + 1, _Gp.y, _Gp.x, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y, _Gp.x + 1, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x + 1, _Gp.y, _Gp.x, _Gp.y, true))
+            if(Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y, gp_moved.x + 1, gp_moved.y, true) || Board.Instance.CheckTileMatchX(gp_moved.x + 1, gp_moved.y, gp_moved.x, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y, gp_moved.x + 1, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x + 1, gp_moved.y, gp_moved.x, gp_moved.y, true))
             {
                 // make the active piece to move to right
-                MoveTo(_Gp.x + 1, _Gp.y);
+                MoveTo(gp_moved.x + 1, gp_moved.y);
                 
-                // arrange board go_anim grid for active go_anim
-                Board.PlayingPieces[_Gp.x + 1, _Gp.y].pieceScript.MoveTo(_Gp.x, _Gp.y);
-                PlayingPiece new_playing_piece = Board.PlayingPieces[_Gp.x, _Gp.y];
-                Board.PlayingPieces[_Gp.x, _Gp.y] = Board.PlayingPieces[_Gp.x + 1, _Gp.y];
-                Board.PlayingPieces[_Gp.x + 1, _Gp.y] = new_playing_piece;
+                // arrange board piece grid for active piece
+                Board.PlayingPieces[gp_moved.x + 1, gp_moved.y].pieceScript.MoveTo(gp_moved.x, gp_moved.y);
+                PlayingPiece o_swap = Board.PlayingPieces[gp_moved.x, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y] = Board.PlayingPieces[gp_moved.x + 1, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x + 1, gp_moved.y] = o_swap;
                 
                 // reset active piece grid reference
                 Board.ActivePiece.x = -1;
@@ -440,24 +440,24 @@ public class PieceScript : MonoBehaviour
             // if no match
             else
             {
-                // determine go_anim grid reference that player moved
-                v_gpos = _Gp + new Vector2(1,0);
+                // determine piece grid reference that player moved
+                v_gpos = gp_moved + new Vector2(1,0);
             }
         }
         // if piece moves to up
         else if(as_direction=="up")
         {
             // if there is a match
-            if(Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y, _Gp.x, _Gp.y - 1, true) || Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y - 1, _Gp.x, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y, _Gp.x, _Gp.y - 1, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y - 1, _Gp.x, _Gp.y, true))
+            if(Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y, gp_moved.x, gp_moved.y - 1, true) || Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y - 1, gp_moved.x, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y, gp_moved.x, gp_moved.y - 1, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y - 1, gp_moved.x, gp_moved.y, true))
             {
                 // make the active piece to move up
-                MoveTo(_Gp.x, _Gp.y - 1);
+                MoveTo(gp_moved.x, gp_moved.y - 1);
                 
-                // arrange board go_anim grid for active go_anim
-                Board.PlayingPieces[_Gp.x, _Gp.y - 1].pieceScript.MoveTo(_Gp.x, _Gp.y);
-                PlayingPiece new_playing_piece = Board.PlayingPieces[_Gp.x, _Gp.y];
-                Board.PlayingPieces[_Gp.x, _Gp.y] = Board.PlayingPieces[_Gp.x, _Gp.y - 1];
-                Board.PlayingPieces[_Gp.x, _Gp.y - 1] = new_playing_piece;
+                // arrange board piece grid for active piece
+                Board.PlayingPieces[gp_moved.x, gp_moved.y - 1].pieceScript.MoveTo(gp_moved.x, gp_moved.y);
+                PlayingPiece o_swap = Board.PlayingPieces[gp_moved.x, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y] = Board.PlayingPieces[gp_moved.x, gp_moved.y - 1];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y - 1] = o_swap;
                 
                 // reset active piece grid reference
                 Board.ActivePiece.x = -1;
@@ -471,24 +471,24 @@ public class PieceScript : MonoBehaviour
             // if no match
             else
             {
-                // determine go_anim grid reference that player moved
-                v_gpos = _Gp + new Vector2(0,-1);
+                // determine piece grid reference that player moved
+                v_gpos = gp_moved + new Vector2(0,-1);
             }
         }
         // if piece moves to down
         else if(as_direction=="down")
         {
             // if there is a match
-            if(Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y, _Gp.x, _Gp.y + 1, true) || Board.Instance.CheckTileMatchX(_Gp.x, _Gp.y + 1, _Gp.x, _Gp.y, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y, _Gp.x, _Gp.y + 1, true) || Board.Instance.CheckTileMatchY(_Gp.x, _Gp.y + 1, _Gp.x, _Gp.y, true))
+            if(Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y, gp_moved.x, gp_moved.y + 1, true) || Board.Instance.CheckTileMatchX(gp_moved.x, gp_moved.y + 1, gp_moved.x, gp_moved.y, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y, gp_moved.x, gp_moved.y + 1, true) || Board.Instance.CheckTileMatchY(gp_moved.x, gp_moved.y + 1, gp_moved.x, gp_moved.y, true))
             {
                 // make the active piece to move down
-                MoveTo(_Gp.x, _Gp.y + 1);
+                MoveTo(gp_moved.x, gp_moved.y + 1);
                 
-                // arrange board go_anim grid for active go_anim
-                Board.PlayingPieces[_Gp.x, _Gp.y + 1].pieceScript.MoveTo(_Gp.x,_Gp.y);
-                PlayingPiece new_playing_piece = Board.PlayingPieces[_Gp.x, _Gp.y];
-                Board.PlayingPieces[_Gp.x, _Gp.y] = Board.PlayingPieces[_Gp.x, _Gp.y + 1];
-                Board.PlayingPieces[_Gp.x, _Gp.y + 1] = new_playing_piece;
+                // arrange board piece grid for active piece
+                Board.PlayingPieces[gp_moved.x, gp_moved.y + 1].pieceScript.MoveTo(gp_moved.x,gp_moved.y);
+                PlayingPiece o_swap = Board.PlayingPieces[gp_moved.x, gp_moved.y];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y] = Board.PlayingPieces[gp_moved.x, gp_moved.y + 1];
+                Board.PlayingPieces[gp_moved.x, gp_moved.y + 1] = o_swap;
                 
                 // reset active piece grid reference
                 Board.ActivePiece.x = -1;
@@ -502,15 +502,15 @@ public class PieceScript : MonoBehaviour
             // if no match
             else
             {
-                // determine go_anim grid reference that player moved
-                v_gpos = _Gp + new Vector2(0,1);
+                // determine piece grid reference that player moved
+                v_gpos = gp_moved + new Vector2(0,1);
             }
         }
         
         // if no match has found then do nomatch move
         if(v_gpos.x!=-1)
         {
-            NoMatchMove(new Vector2((float)_Gp.x,(float)_Gp.y),v_gpos);
+            NoMatchMove(new Vector2(gp_moved.x,gp_moved.y),v_gpos);
         }
         
         // give option to player to move again
@@ -537,41 +537,41 @@ public class PieceScript : MonoBehaviour
                 }
                 
                 // grab grid position of piece
-                _Gp1 = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
+                gp_clicked = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
                 
                 // activate piece if there is no active piece
-                if ( _Gp1.x != -1 && Board.ActivePiece.x == -1 )
+                if ( gp_clicked.x != -1 && Board.ActivePiece.x == -1 )
                 {
-                    Board.ActivePiece = _Gp1;
+                    Board.ActivePiece = gp_clicked;
                 }
                 // if active piece is active move to active piece place, check match
-                else if ( _Gp1.x != -1 )
+                else if ( gp_clicked.x != -1 )
                 {
                     // if player clicked a piece that is not next to the active piece make it the active piece
-                    if(Mathf.Abs(_Gp1-Board.ActivePiece)>1)
+                    if(Mathf.Abs(gp_clicked-Board.ActivePiece)>1)
                     {
-                        Board.ActivePiece = _Gp1;
+                        Board.ActivePiece = gp_clicked;
                         return;
                     }
                     // if there is a match
-                    else if(Board.Instance.CheckTileMatchX(_Gp1.x, _Gp1.y, Board.ActivePiece.x, Board.ActivePiece.y, true) || Board.Instance.CheckTileMatchX(Board.ActivePiece.x, Board.ActivePiece.y, _Gp1.x, _Gp1.y, true) || Board.Instance.CheckTileMatchY(_Gp1.x, _Gp1.y, Board.ActivePiece.x, Board.ActivePiece.y, true) || Board.Instance.CheckTileMatchY(Board.ActivePiece.x, Board.ActivePiece.y, _Gp1.x, _Gp1.y, true) )
+                    else if(Board.Instance.CheckTileMatchX(gp_clicked.x, gp_clicked.y, Board.ActivePiece.x, Board.ActivePiece.y, true) || Board.Instance.CheckTileMatchX(Board.ActivePiece.x, Board.ActivePiece.y, gp_clicked.x, gp_clicked.y, true) || Board.Instance.CheckTileMatchY(gp_clicked.x, gp_clicked.y, Board.ActivePiece.x, Board.ActivePiece.y, true) || Board.Instance.CheckTileMatchY(Board.ActivePiece.x, Board.ActivePiece.y, gp_clicked.x, gp_clicked.y, true) )
                     {
-                        // move the active piece to player clicked piece
+                        // move the clicked piece to the active piece place
                         MoveTo( Board.ActivePiece.x, Board.ActivePiece.y );
                         
                         // move pieces to the place the other shaped
-                        Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y].pieceScript.MoveTo(_Gp1.x,_Gp1.y);
+                        Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y].pieceScript.MoveTo(gp_clicked.x,gp_clicked.y);
                         
                         // set the active piece
-                        Board.PlayingPieces[_Gp1.x, _Gp1.y].Active = true;
+                        Board.PlayingPieces[gp_clicked.x, gp_clicked.y].Active = true;
                         Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y].Active = false;
                         
                         // arrange board piece grid for active piece
-                        PlayingPiece new_playing_piece = Board.PlayingPieces[_Gp1.x, _Gp1.y];
-                        Board.PlayingPieces[_Gp1.x, _Gp1.y] = Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y];
-                        Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y] = new_playing_piece;
+                        PlayingPiece o_swap = Board.PlayingPieces[gp_clicked.x, gp_clicked.y];
+                        Board.PlayingPieces[gp_clicked.x, gp_clicked.y] = Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y];
+                        Board.PlayingPieces[Board.ActivePiece.x, Board.ActivePiece.y] = o_swap;
                         
-                        Board.ActivePiece = _Gp1;
+                        Board.ActivePiece = gp_clicked;
                         
                         // active piece moved so player can not move now
                         Board.PlayerCanMove = false;
@@ -582,9 +582,9 @@ public class PieceScript : MonoBehaviour
                         PlaySound(moveSound);
                     }
                     // if no match move piece forward and backward
-                    else if(new Vector2((float)_Gp1.x,(float)_Gp1.y)!=new Vector2((float)Board.ActivePiece.x,(float)Board.ActivePiece.y))
+                    else if(new Vector2(gp_clicked.x,gp_clicked.y)!=new Vector2(Board.ActivePiece.x,Board.ActivePiece.y))
                     {
-                        NoMatchMove(new Vector2((float)_Gp1.x,(float)_Gp1.y), new Vector2((float)Board.ActivePiece.x,(float)Board.ActivePiece.y));
+                        NoMatchMove(new Vector2(gp_clicked.x,gp_clicked.y), new Vector2(Board.ActivePiece.x,Board.ActivePiece.y));
                         
                         // reset active piece position
                         Board.ActivePiece.x = -1;
@@ -596,18 +596,18 @@ public class PieceScript : MonoBehaviour
             else
             {
                 // if board is ready to play
-                if(Board.PlayerCanMove==true && Global.o_extraLoader.Load((PieceColour)(extraColor-8),0)=="onBoard")
+                if(Board.PlayerCanMove==true && Global.o_extraLoader.Load((PieceColour)(extraColor-(int)PieceColour.LionExtra),0)=="onBoard")
                 {
                     // grab grid position of piece
-                    _Gp1 = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
+                    gp_clicked = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
                     
                     // activate piece if there is no active piece
-                    if ( _Gp1.x != -1 && Board.ActivePiece.x == -1 )
+                    if ( gp_clicked.x != -1 && Board.ActivePiece.x == -1 )
                     {
-                        Board.ActivePiece = _Gp1;
+                        Board.ActivePiece = gp_clicked;
                     }
 
-                    if(extraColor==11)
+                    if(extraColor==(int)PieceColour.SpearmanExtra)
                     {
                         ExtraActivated(true);
                         Global.s_extraState="extra_spearman01";
@@ -629,10 +629,10 @@ public class PieceScript : MonoBehaviour
             // if it is not an extra activate it
             else if(b_special==false)
             {
-                _Gp1 = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
+                gp_clicked = GridPositions.GetGridPosition( new Vector2( myTransform.position.x, myTransform.position.y ) );
                 // This runs on ExtraHandler, so the coroutine is not stopped if this tile is
                 // disabled or destroyed.
-                ExtraHandler.Instance.StartCoroutine("ActivateExtra",_Gp1);
+                ExtraHandler.Instance.StartCoroutine("ActivateExtra",gp_clicked);
             }
         }
     }
@@ -667,9 +667,9 @@ public class PieceScript : MonoBehaviour
 			noMatchMove = true;
 
 			// Move a colided piece in opisite direction
-			if( v_pos2.x>=0.0f && v_pos2.x<Global.i_columns && v_pos2.y>=0.0f && v_pos2.y<Global.i_rows && Board.gdesc[(int)System.Convert.ToInt16(v_pos2.x), (int)System.Convert.ToInt16(v_pos2.y)] != -1 && Board.PlayingPieces[(int)System.Convert.ToInt16(v_pos2.x),(int)System.Convert.ToInt16(v_pos2.y)]!=null && Board.PlayingPieces[(int)System.Convert.ToInt16(v_pos2.x),(int)System.Convert.ToInt16(v_pos2.y)].pieceScript)
+			if( v_pos2.x>=0.0f && v_pos2.x<Global.i_columns && v_pos2.y>=0.0f && v_pos2.y<Global.i_rows && Board.gdesc[System.Convert.ToInt16(v_pos2.x), System.Convert.ToInt16(v_pos2.y)] != (int)TileType.NoTile && Board.PlayingPieces[System.Convert.ToInt16(v_pos2.x),System.Convert.ToInt16(v_pos2.y)]!=null && Board.PlayingPieces[System.Convert.ToInt16(v_pos2.x),System.Convert.ToInt16(v_pos2.y)].pieceScript)
 			{
-				Board.PlayingPieces[(int)System.Convert.ToInt16(v_pos2.x),(int)System.Convert.ToInt16(v_pos2.y)].pieceScript.NoMatchMove(v_noMatchDir * -1.0f);
+				Board.PlayingPieces[System.Convert.ToInt16(v_pos2.x),System.Convert.ToInt16(v_pos2.y)].pieceScript.NoMatchMove(v_noMatchDir * -1.0f);
 			}
 		}
 	}
