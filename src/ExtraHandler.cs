@@ -61,14 +61,14 @@ public class ExtraHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Colour 3 has no case here; the spearman is counted in ActivateExtra instead. Each extra name
+	/// The spearman (colour 3) has no case here; it is counted in ActivateExtra instead. Each extra name
 	/// is appended once, so i_extrasUsed counts distinct extras, not uses.
 	/// </summary>
 	public void ExtraUsed(int i_pieceColor)
 	{
 		switch (i_pieceColor) {
 				
-			case 0:
+			case (int)PieceColour.Lion:
 			{
 				PlaySound(ac_lion);
 				if (!Global.s_extrasUsed.Contains ("lion")){
@@ -77,7 +77,7 @@ public class ExtraHandler : MonoBehaviour
 				}
 				break;
 			}
-			case 1:
+			case (int)PieceColour.Snake:
 			{
 				PlaySound(ac_snake);
 				if (!Global.s_extrasUsed.Contains ("snake")){
@@ -86,7 +86,7 @@ public class ExtraHandler : MonoBehaviour
 				}
 				break;
 			}
-			case 2:
+			case (int)PieceColour.Elephant:
 			{
 				PlaySound(ac_elephant);
 				if (!Global.s_extrasUsed.Contains ("elephant")){
@@ -95,7 +95,7 @@ public class ExtraHandler : MonoBehaviour
 				}
 				break;
 			}
-			case 4:
+			case (int)PieceColour.Croc:
 			{
 				PlaySound(ac_croc);
 				if (!Global.s_extrasUsed.Contains ("croc")){
@@ -104,7 +104,7 @@ public class ExtraHandler : MonoBehaviour
 				}
 				break;
 			}
-			case 5:
+			case (int)PieceColour.Hyena:
 			{
 				PlaySound(ac_hyena);
 				if (!Global.s_extrasUsed.Contains ("hyena")){
@@ -113,7 +113,7 @@ public class ExtraHandler : MonoBehaviour
 				}
 				break;
 			}
-			case 6:
+			case (int)PieceColour.Giraffe:
 			{
 				PlaySound(ac_giraffe);
 				if (!Global.s_extrasUsed.Contains ("giraffe")){
@@ -142,57 +142,57 @@ public class ExtraHandler : MonoBehaviour
 			o_state.go_extra.transform.localPosition = Vector3.zero;
 			o_state.go_extra.transform.localScale = Vector3.one * 17;
 
-			foreach(Transform tra_child in o_state.go_extra.transform)
+			foreach(Transform t_child in o_state.go_extra.transform)
 			{
 				// Each extra prefab needs a child named "fill", because go_fill is used right
 				// after this loop.
-				if(tra_child.gameObject.name == "fill")
+				if(t_child.gameObject.name == "fill")
 				{
-					o_state.go_fill = tra_child.gameObject;
+					o_state.go_fill = t_child.gameObject;
 				}
 			}
 
 			// A cutoff of 1 starts the fill hidden.
 			o_state.go_fill.renderer.material.SetFloat("_Cutoff", 1);
 
-			Vector3 o_position = o_state.go_extra.transform.localPosition;
+			Vector3 v_position = o_state.go_extra.transform.localPosition;
 
 			// Slot 0 sits at y 70, slot 1 stays at 0 and slot 2 at -70. Any further slots would
 			// overlap at 0.
 			switch (i_counter) {
 			case 0:
-				o_position.y = 70;
+				v_position.y = 70;
 				break;
 			case 2:
-				o_position.y = -70;
+				v_position.y = -70;
 				break;
 			}
 
-			o_state.go_extra.transform.localPosition = o_position;
+			o_state.go_extra.transform.localPosition = v_position;
 		}
 	}
 	
 	public void LoadExtra(Hashtable ah_hash)
 	{
-		Vector3 o_place = Global.o_extraLoader.GetExtraNumber((PieceColour) ah_hash["color"]);
+		Vector3 v_place = Global.o_extraLoader.GetExtraPosition((PieceColour) ah_hash["color"]);
 		
-		// A zero result means no extra takes this colour, so no orb is spawned.
-		if (o_place != Vector3.zero)
+		// A zero result means no extra of this colour is loading, so no orb is spawned.
+		if (v_place != Vector3.zero)
 		{
 			FlyingSoulObject o_object = new FlyingSoulObject();
 			
 			o_object.f_speed = 50;
-			o_object.v_destination = o_place;
+			o_object.v_destination = v_place;
 			o_object.i_loadValue = (int) ah_hash["value"];
 			o_object.o_color = (PieceColour)((int)ah_hash["color"]);
 			
 			//Instantiating the soul prefab. 
 			o_object.go_soul = (GameObject) Instantiate(go_soulPrefab);
 			
-			Vector3 o_position = (Vector3) ah_hash["position"];
+			Vector3 v_position = (Vector3) ah_hash["position"];
 			// One unit nearer in z draws the orb in front of the piece it leaves.
-			o_position = new Vector3(o_position.x, o_position.y, o_position.z - 1);
-			o_object.go_soul.transform.position = o_position;
+			v_position = new Vector3(v_position.x, v_position.y, v_position.z - 1);
+			o_object.go_soul.transform.position = v_position;
 			o_object.go_soul.transform.localScale = Global.generalScale * 0.6f;
 			o_object.go_soul.transform.parent = transform;
 			
@@ -235,31 +235,31 @@ public class ExtraHandler : MonoBehaviour
 			{
 				FlyingSoulObject o_soul = l_souls[i_counter];
 				
-				Vector3 o_direction = o_soul.v_destination - o_soul.go_soul.transform.position;
+				Vector3 v_direction = o_soul.v_destination - o_soul.go_soul.transform.position;
 	
-				o_direction.z = 0;
+				v_direction.z = 0;
 
 				// The orb arrives within 1 unit in x/y, or once it has moved left of its target.
-				if(o_direction.magnitude < 1 || o_soul.go_soul.transform.position.x < o_soul.v_destination.x)
+				if(v_direction.magnitude < 1 || o_soul.go_soul.transform.position.x < o_soul.v_destination.x)
 				{
 					i_destroySoul = i_counter;
 				}
 				else
 				{
-					o_direction.Normalize();
+					v_direction.Normalize();
 					
-					bool b_negative = o_direction.y < 0f;
+					bool b_negative = v_direction.y < 0f;
 					
 					// Squaring y but keeping its sign damps vertical motion so the path curves.
 					// For example, (0.8, -0.6) becomes (0.8, -0.36).
-					o_direction.y = o_direction.y * o_direction.y;
+					v_direction.y = v_direction.y * v_direction.y;
 					
 					if(b_negative)
 					{
-						o_direction.y *= -1;
+						v_direction.y *= -1;
 					}
 					
-					o_soul.go_soul.transform.Translate(o_direction * Time.deltaTime * o_soul.f_speed);
+					o_soul.go_soul.transform.Translate(v_direction * Time.deltaTime * o_soul.f_speed);
 						
 					// Speed grows by a factor of (1 + dt) each step. With dt 0.02 it goes 50, 51,
 					// 52.02.
@@ -294,7 +294,7 @@ public class ExtraHandler : MonoBehaviour
 		
 					for (int i_y = 0; i_y < Global.i_rows; i_y++) {
 						for (int i_x = 0; i_x < Global.i_columns; i_x++) {
-							if (Board.gdesc[i_x,i_y] != -1) {
+							if (Board.gdesc[i_x,i_y] != (int)TileType.NoTile) {
 								if (Board.PlayingPieces[i_x,i_y] != null) {
 									if (!Board.PlayingPieces[i_x,i_y].pieceScript.ExtraPiece) {
 										if (Board.PlayingPieces[i_x,i_y].Type == o_myColor) {
@@ -311,7 +311,7 @@ public class ExtraHandler : MonoBehaviour
 
 					for (int i_y = 0; i_y < Global.i_rows; i_y++) {
 						for (int i_x = 0; i_x < Global.i_columns; i_x++) {
-							if (Board.gdesc[i_x,i_y] != -1) {
+							if (Board.gdesc[i_x,i_y] != (int)TileType.NoTile) {
 								if (Board.PlayingPieces[i_x,i_y] != null) {
 									if (!Board.PlayingPieces[i_x,i_y].pieceScript.ExtraPiece) {
 										if (Board.PlayingPieces[i_x,i_y].Type == o_myColor) {
@@ -384,8 +384,8 @@ public class ExtraHandler : MonoBehaviour
 	}
 	
 	private void MarkPieceForDestroy(GridPoint agp_point){
-		// Holes (-1) and special pieces are skipped. Any other cell is expected to hold a piece.
-		if (Board.gdesc[agp_point.x,agp_point.y] != -1) {
+		// Holes and special pieces are skipped. Any other cell is expected to hold a piece.
+		if (Board.gdesc[agp_point.x,agp_point.y] != (int)TileType.NoTile) {
 			if (!Board.PlayingPieces[agp_point.x,agp_point.y].IsSpecial) {
 				Board.PlayingPieces[agp_point.x,agp_point.y].Selected = true;
 			}

@@ -35,7 +35,7 @@ public class ExtraLoader
 	}
 	
 	//world position of the loading extra of that colour, zero if none is loading
-	public Vector3 GetExtraNumber(PieceColour ao_color)
+	public Vector3 GetExtraPosition(PieceColour ao_color)
 	{
 		ExtraState o_state = GetState(ao_color);
 		

@@ -48,7 +48,7 @@ public class RuleTests : GameTest
 		Assert.Equal("full", o_loader.Load(PieceColour.Lion, 5));
 		Assert.Equal("onBoard", o_loader.Load(PieceColour.Lion, 1));
 		Assert.Equal(15, o_loader.l_states[0].i_load);
-		Assert.Equal(Vector3.zero, o_loader.GetExtraNumber(PieceColour.Lion));
+		Assert.Equal(Vector3.zero, o_loader.GetExtraPosition(PieceColour.Lion));
 		Assert.Equal("none", o_loader.Load(PieceColour.Snake, 1));
 
 		o_loader.ExtraUsed(PieceColour.Lion);
