@@ -145,7 +145,7 @@ public class Results : MonoBehaviour
 			o_level.text = (Global.s_locationNames[Global.i_currLocation-1]).ToUpper() + " LEVEL " + Global.i_currLevel +"/8";
 			o_totalScore.text = Global.f_sumLocationScore.ToString();
 			// Kept as the sum before this level so a retry can roll it back.
-			f_prevSum = (float)Global.f_sumLocationScore;
+			f_prevSum = Global.f_sumLocationScore;
 			key = "StoryHS_" + Global.i_currLocation;
 		break;
 		}
@@ -395,13 +395,13 @@ public class Results : MonoBehaviour
 					o_currScore.text = Global.BigNumber(Global.f_currScore + i_extraBonuses[Global.i_extrasUsed-1]);
 					o_extraBonus.text = Global.BigNumber(i_extraBonuses[Global.i_extrasUsed-1]);
 					StopSound();
-					Global.f_finalScore += (float)i_extraBonuses[Global.i_extrasUsed-1];
+					Global.f_finalScore += i_extraBonuses[Global.i_extrasUsed-1];
 					
 					//in story mode, update label
 					if(b_story)
 					{
 						//increase the sum
-						Global.f_sumLocationScore += (int)i_extraBonuses[Global.i_extrasUsed-1];
+						Global.f_sumLocationScore += i_extraBonuses[Global.i_extrasUsed-1];
 						o_totalScore.text = Global.BigNumber(Global.f_sumLocationScore);
 						
 						//and if we have a new highscore, update that too

@@ -12,7 +12,7 @@ public class SplashFade : MonoBehaviour
 		
 		f_fade = 0.0f;
 		
-		// Alpha rises 0.09 every 0.03s, reaching full opacity after about 12 ticks (0.33s).
+		// Alpha rises 0.09 every 0.03s, reaching full opacity after about 12 ticks (0.36s).
 		InvokeRepeating("Fade", 0.03f, 0.03f);
 	}
 	
@@ -22,9 +22,7 @@ public class SplashFade : MonoBehaviour
 		// Keeps rising past 1 because the repeat is never cancelled.
 		f_fade+=0.09f;
 		
-		Color c = new Color(1.0f,1.0f,1.0f,f_fade);
-		
-		m_plane.SetColor("_Color", c);
+		m_plane.SetColor("_Color", new Color(1.0f,1.0f,1.0f,f_fade));
 	}
 
 }
