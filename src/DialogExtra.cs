@@ -50,7 +50,7 @@ public class DialogExtra : MonoBehaviour {
 		//set the alpha level each step, fade out and deactivate plane again
 		m_fadePlane.SetColor("_Color", new Color(1,1,1,f_alpha));
 		// The colour is set before the decrement, so the first tick is fully white. At 0.09 per
-		// 0.03 s tick it fades in about 12 ticks (0.36 s).
+		// 0.03 s tick it fades out in about 12 ticks (0.36 s).
 		f_alpha -= 0.09f;
 		
 		if(f_alpha <= 0.0f)

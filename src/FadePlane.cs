@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class FadePlane : MonoBehaviour
 {
-	float f_timer = 0.0f;
+	float f_alpha = 0.0f;
 	
 	void OnEnable()
 	{
-		f_timer = 0.0f;
+		f_alpha = 0.0f;
 		
 		renderer.material.SetColor("_Color", new Color(0, 0, 0, 0));
 		InvokeRepeating("Fade", 0.03f, 0.03f);
@@ -15,11 +15,11 @@ public class FadePlane : MonoBehaviour
 	void Fade()
 	{
 		// Alpha rises 0.06 every 0.03 s and passes 0.75 on the 13th tick, so it is clamped there.
-		f_timer += 0.06f;
+		f_alpha += 0.06f;
 		
-		renderer.material.SetColor("_Color", new Color(0, 0, 0, f_timer));
+		renderer.material.SetColor("_Color", new Color(0, 0, 0, f_alpha));
 		
-		if(f_timer >= 0.75f)
+		if(f_alpha >= 0.75f)
 		{
 			renderer.material.SetColor("_Color", new Color(0, 0, 0, 0.75f));
 			

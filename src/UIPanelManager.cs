@@ -30,13 +30,13 @@ public class UIPanelManager : MonoBehaviour
 	void Awake()
 	{
 		l_panels = new List<ChildPanel>();
-		foreach(Transform o_obj in transform)
+		foreach(Transform t_child in transform)
 		{
-			if(o_obj.GetComponent<UIPanel>() != null)
+			if(t_child.GetComponent<UIPanel>() != null)
 			{
 				// Panel names must start with two digits, e.g. "09Calendar" gives ID 9; a name
 				// without them throws here in Awake.
-				ChildPanel o_panel = new ChildPanel(o_obj.gameObject.name, Convert.ToInt16(o_obj.gameObject.name.Substring(0,2)), o_obj.gameObject);
+				ChildPanel o_panel = new ChildPanel(t_child.gameObject.name, Convert.ToInt16(t_child.gameObject.name.Substring(0,2)), t_child.gameObject);
 				l_panels.Add(o_panel);
 			}
 		}
@@ -58,7 +58,7 @@ public class UIPanelManager : MonoBehaviour
 		// the active hub and sub hub need to be dismissed first
 		if(i_activeID == 9 && (ID == 10 || ID == 17))
 		{
-			// The active ID is set before the early coroutine, so the later check at 390 sees no
+			// The active ID is set before the early coroutine, so the check below sees no
 			// change and skips a second bring-in.
 			i_activeID = ID;
 			StartCoroutine("DismissDelay", 0f);

@@ -8,7 +8,6 @@ public class UITransition_Translate : MonoBehaviour {
 	public Direction direction;
 	
 	private float f_timePast;
-	private float f_temp;
 	private float f_progress;
 	
 	private Transform t_myTransform;
@@ -47,13 +46,13 @@ public class UITransition_Translate : MonoBehaviour {
 			case State.BringIn:
 				f_timePast += Time.deltaTime;
 				// Normalised time, e.g. half of a 0.5 s duration gives 0.5.
-				f_temp = 1f/f_duration * f_timePast;
+				f_progress = 1f/f_duration * f_timePast;
 				// Ease-out with a 0.1 head start: 2t - t² + 0.1, e.g. 0.5 becomes 0.85; the panel
 				// reaches x = 0 a little before the duration ends.
-				f_temp = f_temp + (f_temp - (f_temp *f_temp)) + 0.1f;		
+				f_progress = f_progress + (f_progress - (f_progress *f_progress)) + 0.1f;		
 				switch( direction ){
 					case Direction.LeftToRight:
-						t_myTransform.localPosition = new Vector3( -Screen.width + Screen.width * f_temp, t_myTransform.localPosition.y, t_myTransform.localPosition.z );
+						t_myTransform.localPosition = new Vector3( -Screen.width + Screen.width * f_progress, t_myTransform.localPosition.y, t_myTransform.localPosition.z );
 						// Only LeftToRight moves; the other directions stay at their reset
 						// position and never reach On or Off.
 						if( t_myTransform.localPosition.x >= 0 ){
@@ -71,12 +70,12 @@ public class UITransition_Translate : MonoBehaviour {
 				break;
 			case State.Dismiss:
 				f_timePast += Time.deltaTime;
-				f_temp = f_timePast/f_duration;
+				f_progress = f_timePast/f_duration;
 				// Quadratic ease-in, so the panel starts slowly and speeds up as it leaves.
-				f_temp = f_temp * f_temp;
+				f_progress = f_progress * f_progress;
 				switch( direction ){
 					case Direction.LeftToRight:
-						t_myTransform.localPosition = new Vector3( -1*Screen.width*f_temp, t_myTransform.localPosition.y, t_myTransform.localPosition.z );
+						t_myTransform.localPosition = new Vector3( -1*Screen.width*f_progress, t_myTransform.localPosition.y, t_myTransform.localPosition.z );
 						// Deactivating here triggers OnDisable, which resets the position for the
 						// next OnEnable.
 						if( t_myTransform.localPosition.x <= -Screen.width ){
