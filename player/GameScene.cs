@@ -118,7 +118,7 @@ public static class GameScene
 		go_timeLow.AddComponent<AudioSource>();
 		go_timeLow.AddComponent<TimeRunningLow>().ac_timeLow = new AudioClip("time_low", 2);
 
-		Tutorial(go_camera);
+		Tutorial();
 
 		GameObject go_puzzle = Make("puzzleBoard", null);
 		go_puzzle.transform.position = new Vector3(-20, 20, 0);
@@ -165,7 +165,7 @@ public static class GameScene
 		return go_piece;
 	}
 
-	static void Tutorial(GameObject go_camera)
+	static void Tutorial()
 	{
 		GameObject go_tutorial = Make("tutorial", null);
 		Tutorial o_tutorial = go_tutorial.AddComponent<Tutorial>();

@@ -280,7 +280,7 @@ public static class Host
 		}
 		string s_cell = " " + "LSEPCHGM"[(int)o_piece.Type];
 		int i_strength = (int)o_piece.pieceScript.currentStrenght;
-		s_cell += o_piece.pieceScript.extraColor != -1 ? "*" : i_strength >= 2 && i_strength <= 4 ? i_strength.ToString() : " ";
+		s_cell += o_piece.pieceScript.extraColor != -1 ? "*" : i_strength >= (int)TileType.TodoStrong && i_strength <= (int)TileType.TodoSuperStrong ? i_strength.ToString() : " ";
 		return s_cell + (Board.ActivePiece.x == ai_x && Board.ActivePiece.y == ai_y ? "<" : o_piece.pieceScript.transform.GetChild(0).gameObject.animation.IsPlaying("tile_hint") ? "~" : " ");
 	}
 

@@ -102,7 +102,7 @@ public class Board : MonoBehaviour
 		{
 			for(int x = 0; x < Global.i_columns; x++)
 			{
-				if(gdesc[x,y] == -1)
+				if(gdesc[x,y] == (int)TileType.NoTile)
 				{
 					continue;
 				}
@@ -483,7 +483,7 @@ public class Board : MonoBehaviour
 			
 			for(int y = Global.i_rows-1; y >= 0; y--)
 			{
-				if(gdesc[x,y] != -1)
+				if(gdesc[x,y] != (int)TileType.NoTile)
 				{
 					l_cells.Add(y);
 					
@@ -539,7 +539,7 @@ public class Board : MonoBehaviour
 			{
 				PieceScript o_script = l_pieces[Random.Range(0, l_pieces.Count)].pieceScript;
 				
-				o_script.extraColor = 8 + (int)l_fullExtras[i];
+				o_script.extraColor = (int)PieceColour.LionExtra + (int)l_fullExtras[i];
 				o_script.ExtraPiece = true;
 				o_script.CurrentStrenght = TileType.ExtraTile;
 				
@@ -669,7 +669,7 @@ public class Board : MonoBehaviour
 	//colour of the piece in a cell, -1 for none
 	int ColourAt(int x, int y)
 	{
-		if(x < 0 || y < 0 || x >= Global.i_columns || y >= Global.i_rows || gdesc[x,y] == -1 || PlayingPieces[x,y] == null)
+		if(x < 0 || y < 0 || x >= Global.i_columns || y >= Global.i_rows || gdesc[x,y] == (int)TileType.NoTile || PlayingPieces[x,y] == null)
 		{
 			return -1;
 		}
@@ -695,7 +695,7 @@ public class Board : MonoBehaviour
 			}
 		}
 		
-		Global.o_extraLoader.ExtraUsed((PieceColour)((int)ao_colour-8));
+		Global.o_extraLoader.ExtraUsed((PieceColour)((int)ao_colour-(int)PieceColour.LionExtra));
 	}
 	
 	//the map piece is on its way to (x, y); in the bottom row it ends the level once the board rests

@@ -21,7 +21,7 @@ public class GridPositions
 		
 		GridPoint o_point = new GridPoint(Mathf.RoundToInt((av_position.x-v_origin.x)/Board.step), Mathf.RoundToInt((v_origin.y-av_position.y)/Board.step));
 		
-		if(o_point.x < 0 || o_point.y < 0 || o_point.x >= Global.i_columns || o_point.y >= Global.i_rows || Board.gdesc[o_point.x,o_point.y] == -1)
+		if(o_point.x < 0 || o_point.y < 0 || o_point.x >= Global.i_columns || o_point.y >= Global.i_rows || Board.gdesc[o_point.x,o_point.y] == (int)TileType.NoTile)
 		{
 			o_point.x = -1;
 			o_point.y = -1;

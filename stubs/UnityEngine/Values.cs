@@ -145,7 +145,7 @@ namespace UnityEngine
 			set { o_random = new System.Random(value); }
 		}
 
-		//both ends included
+		//from min up to max, max not reached
 		public static float Range(float min, float max)
 		{
 			return min + (float)o_random.NextDouble() * (max - min);
