@@ -78,14 +78,17 @@ public static class Host
 			return true;
 		case "new/2":
 		case "new/3":
+		case "show/2":
 			if(Playing())
 			{
 				Console.WriteLine("the main menu comes between games: wait for the level's end");
 				return true;
 			}
-			Start(s_words[1], s_words.Length > 2 ? Int(s_words[2]) : 0);
-			return true;
-		case "show/2":
+			if(s_words[0] == "new")
+			{
+				Start(s_words[1], s_words.Length > 2 ? Int(s_words[2]) : 0);
+				return true;
+			}
 			//the main menu loads the scene for its trophy room, in its normal view
 			d_buttons.Clear();
 			GameScene.Build();
